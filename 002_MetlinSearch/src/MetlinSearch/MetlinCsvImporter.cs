@@ -1,0 +1,81 @@
+using System.Globalization;
+using System.IO;
+using System.Collections.Generic;
+using Pritelio.Detroit.CsvParse;
+using System.Linq;
+using System;
+using Pritelio.Metabolomics.Search;
+
+namespace MetlinSearch
+{
+    public static class MetlinCsvImporter
+    {
+        static readonly CultureInfo Culture = CultureInfo.InvariantCulture;
+
+        /// <summary>
+        /// Yields results lazily, so the reader stays open until enumeration ends. Columns are
+        /// looked up by header name. Rows that no search feature matches are skipped.
+        /// </summary>
+        public static IEnumerable<FeatureSearchResult> ImportResults(TextReader textReader, IEnumerable<ISearchFeatureV2> searchFeatures)
+        {
+            using(var r = new CsvReader(textReader, true, 16))
+            {
+                var searchHitFinder = new FeatureForSearchHitFinder(searchFeatures);
+
+                var inputmassIndex = r.GetFieldIndex("inputmass");
+                var idIndex = r.GetFieldIndex("molid");
+                var modeIndex = r.GetFieldIndex("adduct");
+                var massIndex = r.GetFieldIndex("mass");
+                var nameIndex = r.GetFieldIndex("name");
+                var formulaIndex = r.GetFieldIndex("formula");
+                var lnkIndex = r.GetFieldIndex("lnk");
+
+                while(r.ReadNextRecord())
+                {
+                    var id = r[idIndex];
+                    var adduct = r[modeIndex];
+                    var formula = r[formulaIndex];
+                    var link = r[lnkIndex];
+                    var name = r[nameIndex];
+                    double mass;
+                    double? theoreticalMass = null;
+                    // A mass that cannot be parsed leaves TheoreticalMass null rather than failing
+                    // the row.
+                    if(double.TryParse(r[massIndex], NumberStyles.Any, Culture, out mass))
+                    {
+                        theoreticalMass = mass;
+                    }
+
+                    double searchmass;
+                    // If inputmass does not parse, searchmass is 0 and the row is matched against
+                    // a mass of 0. The same value is also used as the precursor m/z.
+                    double.TryParse(r[inputmassIndex], NumberStyles.Any, Culture, out searchmass);
+                    double precursorMz = searchmass;
+
+                    var searchHit = searchHitFinder.FindBest(searchmass, precursorMz);
+                    if(searchHit == null)
+                    {
+                        continue;
+                    }
+
+                    var searchResult = new FeatureSearchResult
+                    {
+                        IdentifierValue = searchHit.IdentifierValue,
+                        CompoundID = id,
+                        Formula = formula,
+                        Adduct = adduct,
+                        TheoreticalMass = theoreticalMass,
+                        URL = link,
+                        Description = name,
+                        RunNameIfNotReference = String.Empty,
+                        PrecursorMz = precursorMz,
+                        ReferenceRetentionTime = searchHit.RetentionTime
+                    };
+
+                    yield return searchResult;
+                }
+            }
+        }
+
+    }
+}
