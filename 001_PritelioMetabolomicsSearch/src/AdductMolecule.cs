@@ -1,6 +1,5 @@
 using Pritelio.Atlanta.Extensions;
 using Pritelio.Darlington.Interfaces;
-using Pritelio.Darlington.Parser;
 using Pritelio.Metabolomics.Search.Properties;
 using System;
 using System.Collections;

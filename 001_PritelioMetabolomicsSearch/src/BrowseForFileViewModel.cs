@@ -52,17 +52,17 @@ namespace Pritelio.Metabolomics.Search
         public string ChosenPath
         {
             get { return this.chosenPath; }
-            set { this.RaiseAndSetIfChanged(me => me.ChosenPath, ref this.chosenPath, value); }
+            set { this.RaiseAndSetIfChanged(ref this.chosenPath, value); }
         }
         public string Error
         {
             get { return this.error; }
-            set { this.RaiseAndSetIfChanged(me => me.Error, ref this.error, value); }
+            set { this.RaiseAndSetIfChanged(ref this.error, value); }
         }
         public bool IsValid
         {
             get { return this.isValid; }
-            set { this.RaiseAndSetIfChanged(me => me.IsValid, ref this.isValid, value); }
+            set { this.RaiseAndSetIfChanged(ref this.isValid, value); }
         }
         /// <summary>
         /// Changing this raises no property notification, and it only affects messages built after

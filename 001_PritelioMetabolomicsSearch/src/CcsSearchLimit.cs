@@ -39,9 +39,8 @@ namespace Pritelio.Metabolomics.Search
                                                             adductedCompoundSearchResult.AdductSearchResults
                                                                                         .FirstOrDefault(
                                                                                             y =>
-                                                                                            y.Feature.Peak == x.Peak),
-                                                            adductedCompoundSearchResult.SearchableCompound.Ccs(x)),
-                                                    ActualCcs = x.Ccs
+                                                                                            y.Feature.Peak == x.Peak)),
+                                                    ActualCcs = adductedCompoundSearchResult.SearchableCompound.Ccs(x)
                                                 })
                                             .Where(x => x.TheoreticalCcs != null && x.ActualCcs != null)
                                             .ToList();

@@ -49,19 +49,19 @@ namespace Pritelio.Metabolomics.Search
 		public bool Enabled
 		{
 			get { return enabled; }
-			set { this.RaiseAndSetIfChanged(me => me.Enabled, ref enabled, value); }
+			set { this.RaiseAndSetIfChanged(ref enabled, value); }
 		}
 
 		public ToleranceType SelectedToleranceType
 		{
 			get { return selectedToleranceType; }
-			set { this.RaiseAndSetIfChanged(me => me.SelectedToleranceType, ref selectedToleranceType, value); }
+			set { this.RaiseAndSetIfChanged(ref selectedToleranceType, value); }
 		}
 
 		public bool ToleranceTypeIsFixed
 		{
 			get { return toleranceTypeIsFixed; }
-			set { this.RaiseAndSetIfChanged(me => me.ToleranceTypeIsFixed, ref toleranceTypeIsFixed, value); }
+			set { this.RaiseAndSetIfChanged(ref toleranceTypeIsFixed, value); }
 		}
 
 		public PositiveDoubleViewModel ValueViewModel
@@ -77,7 +77,7 @@ namespace Pritelio.Metabolomics.Search
 		public bool IsValid
 		{
 			get { return isValid; }
-			set { this.RaiseAndSetIfChanged(me => me.IsValid, ref isValid, value); }
+			set { this.RaiseAndSetIfChanged(ref isValid, value); }
 		}
 
 		public string Name

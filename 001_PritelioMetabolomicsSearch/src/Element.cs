@@ -15,7 +15,7 @@ namespace Pritelio.Metabolomics.Search {
     /// Isotopes are listed lightest first, and the third Isotope argument is the number of extra
     /// neutrons over the first entry, so it runs 0, 1, 2 and so on.
     /// </summary>
-    private static readonly Element H = new Element {
+    internal static readonly Element H = new Element {
       CPKColoring = Colors.CadetBlue,
       Isotopes = new[] { new Isotope(1.00782503207, 0.999885, 0), new Isotope(2.0141017778, 0.000115, 1), }
     };

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using System.Xml.Linq;
-using Pritelio.Darlington.Parser;
 using Waters.Lib.Chemistry.Molecule;
 
 namespace Pritelio.Metabolomics.Search

@@ -1,4 +1,3 @@
-using Pritelio.Darlington.Parser;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pritelio.Darlington.Interfaces;
-using Pritelio.Darlington.Parser;
 
 namespace Pritelio.Metabolomics.Search
 {

@@ -13,5 +13,14 @@ namespace Pritelio.Metabolomics.Search {
       double abundanceFactor = basePeakAbundance/list.Max(i => i.Abundance);
       return list.Select(i => i.NormalizeAbundace(abundanceFactor)).ToList();
     }
+
+    /// <summary>
+    /// Scales the list in place so that its largest abundance is 100.
+    /// </summary>
+    public static void NormalizeInPlace(this List<Isotope> isotopes) {
+      var normalized = isotopes.Normalize(100);
+      isotopes.Clear();
+      isotopes.AddRange(normalized);
+    }
   }
 }

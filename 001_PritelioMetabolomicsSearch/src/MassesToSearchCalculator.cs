@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Pritelio.Darlington.Parser;
 
 namespace Pritelio.Metabolomics.Search
 {

@@ -3,7 +3,6 @@ namespace Pritelio.Metabolomics.Search
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Pritelio.Darlington.Parser;
 
     /// <summary>
     /// Represents a molecule.

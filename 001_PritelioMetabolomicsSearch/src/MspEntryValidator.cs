@@ -2,7 +2,6 @@ namespace Pritelio.Metabolomics.Search
 {
     using System.Globalization;
     using System.Linq;
-    using Extensions.LanguageExtensions;
 
     /// <summary>
     /// Checks that a library entry is internally consistent before it is used.

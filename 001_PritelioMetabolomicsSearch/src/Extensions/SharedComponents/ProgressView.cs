@@ -1,4 +1,4 @@
-namespace Extensions.SharedFiles
+namespace Extensions.SharedComponents
 {
     using System;
     using System.Diagnostics.CodeAnalysis;
@@ -10,7 +10,7 @@ namespace Extensions.SharedFiles
     /// </summary>
     [SuppressMessage("Sonar.CodeSmell", "S2436:Classes and methods should not have too many generic parameters", Justification = "This class contains the generated code from Visual Studio")]
     [SuppressMessage("Sonar.CodeSmell", "S110:Inheritance tree of classes should not be too deep", Justification = "This class contains the generated code from Visual Studio")]
-    internal partial class ProgressView
+    public partial class ProgressView
     {
         /// <summary>
         /// Indicates whether clicking the close button is equivalent to clicking cancel.

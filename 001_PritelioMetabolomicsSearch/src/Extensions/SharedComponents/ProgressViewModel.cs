@@ -1,4 +1,4 @@
-namespace Extensions.SharedFiles
+namespace Extensions.SharedComponents
 {
     using System;
     using System.Runtime.Serialization;
@@ -11,7 +11,7 @@ namespace Extensions.SharedFiles
     /// <summary>
     /// View-model for any process with a progress bar, running in background.
     /// </summary>
-    internal abstract class ProgressViewModel : BindableObject, IProgress
+    public abstract class ProgressViewModel : BindableObject, IProgress
     {
         /// <summary>
         /// Progress percentage of the work.
@@ -27,6 +27,11 @@ namespace Extensions.SharedFiles
         /// Title of the window.
         /// </summary>
         private string title;
+
+        /// <summary>
+        /// Whether the progress bar shows no known total.
+        /// </summary>
+        protected bool isIndeterminate;
 
         /// <summary>
         /// Occurs when the process has finished.
@@ -128,8 +133,17 @@ namespace Extensions.SharedFiles
         /// </summary>
         public ICommand CancelProcess
         {
-            // Only sets the flag; the work stops the next time it assigns PercentComplete.
-            get { return new RelayCommand(param => ProcessCanceled = true); }
+            // Runs OnCancel, which sets the flag; the work stops the next time it assigns
+            // PercentComplete.
+            get { return new RelayCommand(param => OnCancel()); }
+        }
+
+        /// <summary>
+        /// Marks the process as canceled by the user.
+        /// </summary>
+        protected virtual void OnCancel()
+        {
+            ProcessCanceled = true;
         }
 
         /// <summary>
@@ -151,6 +165,23 @@ namespace Extensions.SharedFiles
             {
                 title = value;
                 RaisePropertyChanged(() => Title);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the progress has no known total.
+        /// </summary>
+        public bool IsIndeterminate
+        {
+            get
+            {
+                return isIndeterminate;
+            }
+
+            set
+            {
+                isIndeterminate = value;
+                RaisePropertyChanged(() => IsIndeterminate);
             }
         }
 

@@ -1,0 +1,7 @@
+namespace Pritelio.Metabolomics.Search
+{
+    public interface IValidatable
+    {
+        bool IsValid { get; }
+    }
+}
