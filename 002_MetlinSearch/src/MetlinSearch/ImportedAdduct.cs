@@ -84,7 +84,7 @@ namespace MetlinSearch
         /// <returns>The monoisotopic mass, or <c>null</c> if could not be parsed.</returns>
         private static double? CalculateMass(string formula, int signedCharge)
         {
-            formula = Molecule.ReplacePseudoElements(formula);
+            formula = FormulaParser.ReplacePseudoElements(formula);
 
             // Whole formula must be M followed by signed terms, so "M+H" passes and "M" alone or
             // "2M+H" returns null.

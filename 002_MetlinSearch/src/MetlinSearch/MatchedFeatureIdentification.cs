@@ -89,7 +89,7 @@ namespace MetlinSearch
         /// <summary>
         /// Gets the neutral monoisotopic mass of the compoud, based on the imported identification file.
         /// </summary>
-        public double TheoreticalMass
+        public double? TheoreticalMass
         {
             get
             {

@@ -1,7 +1,7 @@
 using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
-using Pritelio.Detroit.CsvParse;
+using Pritelio.Atlanta.CsvParse;
 using System.Linq;
 using System;
 using Pritelio.Metabolomics.Search;

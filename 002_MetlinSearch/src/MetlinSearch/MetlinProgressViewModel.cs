@@ -6,7 +6,7 @@ using System.Windows.Threading;
 
 namespace MetlinSearch
 {
-    class MetlinProgressViewModel : Metabolomics.SharedFiles.ProgressViewModel
+    class MetlinProgressViewModel : Extensions.SharedComponents.ProgressViewModel
     {
         private readonly FileInfo file;
         private readonly IMetabolomicsSearchEngineV2 searchEngine;

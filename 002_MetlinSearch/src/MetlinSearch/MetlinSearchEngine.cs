@@ -24,7 +24,7 @@ namespace MetlinSearch
             view = new Lazy<MetlinSearchView>(() =>
             {
                 var viewModel = new MetlinSearchViewModel(this);
-                return new MetlinSearchView {ViewModel = viewModel};
+                return new MetlinSearchView {ViewModel = viewModel, DataContext = viewModel};
             });
         }
 

@@ -10,7 +10,7 @@ namespace MetlinSearch
     {
         /// <summary>
         /// The view model is held in a dependency property. XAML bindings without their own source
-        /// resolve against DataContext, not against this property.
+        /// resolve against DataContext, so the engine sets the same view model there too.
         /// </summary>
         public static readonly DependencyProperty ViewModelProperty = DependencyProperty.Register("ViewModel", typeof(MetlinSearchViewModel), typeof(MetlinSearchView), new UIPropertyMetadata(null));
 

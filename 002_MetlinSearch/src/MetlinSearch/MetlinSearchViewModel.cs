@@ -1,7 +1,7 @@
 using System.IO;
-using Metabolomics.SharedFiles;
+using Extensions.SharedComponents;
 using Microsoft.Win32;
-using Pritelio.Detroit.MVVM;
+using Pritelio.Atlanta.MVVM;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
@@ -49,8 +49,7 @@ namespace MetlinSearch
             // Invariant culture keeps a '.' decimal separator whatever the user's locale, for
             // example 180.0634.
             var metlinCulture = CultureInfo.InvariantCulture;
-            Clipboard.Clear();
-            Clipboard.SetText(string.Join(" ", searchEngine.SearchFeatures.Where(feature => feature.IncludeInSearch)
+            new ClipboardWrapper().SetText(string.Join(" ", searchEngine.SearchFeatures.Where(feature => feature.IncludeInSearch)
                                                       .Select(feature => (feature.FeatureMass()).ToString(metlinCulture))));
 
             if(OpenMetlinWhenCopying)

@@ -1,5 +1,5 @@
 using System.Windows.Input;
-using Pritelio.Detroit.MVVM;
+using Pritelio.Atlanta.MVVM;
 using Pritelio.Metabolomics.Search;
 using MetlinSearch.Properties;
 

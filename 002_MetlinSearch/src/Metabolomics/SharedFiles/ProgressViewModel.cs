@@ -1,5 +1,5 @@
 using System;
-using Pritelio.Detroit.MVVM;
+using Pritelio.Atlanta.MVVM;
 using System.Windows.Input;
 using System.Threading.Tasks;
 using System.Windows.Threading;
