@@ -56,11 +56,13 @@ namespace MetabolomicsSearch.Tests
 
             var known = calculator.MassesToSearch(new SearchedCompound(feature, new Feature { AdductName = "[M+Na]+" }) { NeutralMass = 180.0634 }, adducts).Single();
             var unknown = calculator.MassesToSearch(new SearchedCompound(feature), adducts).ToList();
+            var deprotonated = new ReadOnlyCollection<ISearchAdduct>(new ISearchAdduct[] { new Adduct { Name = "[M-H]-", Charge = -1, AdductMass = -1.007276 } });
 
             Assert.Equal(180.0634, known.Mass);
             Assert.Equal(new[] { "[M+H]+", "[M+Na]+" }, known.AdductResults.Select(a => a.AdductName));
             Assert.Equal(new[] { 181.0707 - 1.007276, 181.0707 - 22.989218 }, unknown.Select(m => m.Mass));
             Assert.Equal(181.0707 - 1.007276, feature.NeutralMass(Adduct.ProtonAdduct), 9);
+            Assert.Equal(180.0634, calculator.MassesToSearch(new SearchedCompound(new Feature { AdductedMz = 179.0561 }), deprotonated).Single().Mass, 4);
         }
 
         [Fact]

@@ -257,14 +257,10 @@ namespace Pritelio.Metabolomics.Search {
                          new Isotope(191.9614807, 0.4078, 8) }
     };
 
-    /// <summary>
-    /// Ru uses the same abundance figures as Os, so the two elements give the same isotope pattern
-    /// shape.
-    /// </summary>
     private static readonly Element Ru = new Element {
-      Isotopes = new[] { new Isotope(95.907598, 0.00021, 0), new Isotope(97.905287, 0.0159, 2), new Isotope(98.9059393, 0.0196, 3),
-                         new Isotope(99.9042195, 0.1324, 4), new Isotope(100.9055821, 0.1615, 5), new Isotope(101.9043493, 0.2626, 6),
-                         new Isotope(103.905433, 0.4078, 8) }
+      Isotopes = new[] { new Isotope(95.907598, 0.0554, 0), new Isotope(97.905287, 0.0187, 2), new Isotope(98.9059393, 0.1276, 3),
+                         new Isotope(99.9042195, 0.1260, 4), new Isotope(100.9055821, 0.1706, 5), new Isotope(101.9043493, 0.3155, 6),
+                         new Isotope(103.905433, 0.1862, 8) }
     };
 
     private static readonly Element Sb = new Element {
@@ -272,7 +268,7 @@ namespace Pritelio.Metabolomics.Search {
     };
 
     private static readonly Element Ta = new Element {
-      Isotopes = new[] { new Isotope(179.9474648, 0.00012, 0), new Isotope(180.9479958, 0.99988, 2) }
+      Isotopes = new[] { new Isotope(179.9474648, 0.00012, 0), new Isotope(180.9479958, 0.99988, 1) }
     };
 
     private static readonly Element V = new Element {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -23,10 +24,10 @@ namespace Pritelio.Metabolomics.Search
                 // Without a neutral mass, only the first feature is searched, and First throws if
                 // there are none.
                 var feature = compound.AdductedFeatures.First();
-                // Each adduct whose charge matches the feature gives its own candidate neutral
-                // mass from the feature's m/z. With no matching charge the result is empty. The
-                // sequence is lazy and is recomputed on each enumeration.
-                return possibleAdducts.Where(a => a.Charge == feature.Charge)
+                // Each adduct whose absolute charge matches the feature's unsigned charge gives its
+                // own candidate neutral mass from the feature's m/z. With no matching charge the
+                // result is empty. The sequence is lazy and is recomputed on each enumeration.
+                return possibleAdducts.Where(a => Math.Abs(a.Charge) == feature.Charge)
                                       .Select(adduct =>
                                           {
                                               var mass = adduct.NeutralMass(feature.AdductedMz);

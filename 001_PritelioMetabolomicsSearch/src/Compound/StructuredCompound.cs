@@ -61,7 +61,7 @@ namespace Pritelio.Metabolomics.Search.Compound
             // The unlabelled isotope is written first, then labelled ones in ascending order of
             // mass difference. For example, 12 plain carbons and two with difference 1 give
             // "C1213C2".
-            if (this.isotopes.ContainsKey(0))
+            if (this.isotopes.ContainsKey(0) && this.isotopes[0] > 0)
             {
                 this.AddIsotope(builder, 0);
             }
@@ -126,8 +126,6 @@ namespace Pritelio.Metabolomics.Search.Compound
                 reps.Remove("H");
             }
 
-            // An "H" entry with a zero count prints as a bare symbol with no subscript, because
-            // AddIsotope is only called for keys that exist.
             foreach (string key in reps.Keys.OrderBy(e => e))
             {
                 builder.Append(reps[key]);
@@ -274,10 +272,9 @@ namespace Pritelio.Metabolomics.Search.Compound
             }
             else
             {
-                // Seeds the running minimum from the first isotope, so a strictly smaller distance
-                // is needed to assign a mass. If the first isotope is already the closest match,
-                // the cached mass stays at double.MinValue and the method returns it.
-                double best = Math.Abs(this.Element.Isotopes.First().Mass - this.Element.AtomicMassNumber - this.MassDifference);
+                // Seeds the running minimum above any distance, so the closest isotope's mass is
+                // assigned wherever it stands in the list.
+                double best = double.MaxValue;
                 
                 foreach (Isotope iso in this.Element.Isotopes)
                 {
