@@ -22,6 +22,11 @@ namespace Pritelio.Atlanta.Readers
         {
             stream.Seek(0, SeekOrigin.Begin);
             reader.DiscardBufferedData();
+            // The reader skips a byte-order mark on its first pass only, so it is skipped again here.
+            if (reader.Peek() == '\uFEFF')
+            {
+                reader.Read();
+            }
         }
 
         public override int Peek()

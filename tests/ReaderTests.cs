@@ -22,6 +22,7 @@ namespace MetabolomicsSearch.Tests
 
         [Theory]
         [InlineData("Compound ID,Adduct,Retention time (min),CCS (angstrom^2)\nHMDB1,[M+H]+,2.5,150.25\nHMDB1,[M+Na]+,2.5,160.5\nHMDB2,,3.75,\n")]
+        [InlineData("\uFEFFCompound ID,Adduct,Retention time (min),CCS (angstrom^2)\nHMDB1,[M+H]+,2.5,150.25\nHMDB1,[M+Na]+,2.5,160.5\nHMDB2,,3.75,\n")]
         [InlineData("Compound ID;Adduct;Retention time (min);CCS (angstrom^2)\nHMDB1;[M+H]+;2,5;150,25\nHMDB1;[M+Na]+;2,5;160,5\nHMDB2;;3,75;\n")]
         public void AdditionalPropertiesAreReadWhateverTheSeparators(string file)
         {
