@@ -50,7 +50,7 @@ namespace MetlinSearchHost
                 Forms.MessageBox.Show(message, caption, buttons, icon, defaultButton);
 
             panel.Children.Add(plugin.SearchUI);
-            new Application().Run(window);
+            new Application { ShutdownMode = ShutdownMode.OnMainWindowClose }.Run(window);
         }
 
         class WindowHandle : Forms.IWin32Window
