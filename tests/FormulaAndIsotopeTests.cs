@@ -16,6 +16,11 @@ namespace MetabolomicsSearch.Tests
             Assert.Equal(7, counts["H"]);
             Assert.Equal(1, counts["N"]);
             Assert.Null(FormulaParser.ParseFormula("c6h12"));
+
+            var repeated = FormulaParser.ParseFormula("(CH2)C(CH2)3")
+                .GroupBy(e => e.Symbol).ToDictionary(g => g.Key, g => g.Sum(e => e.Count));
+            Assert.Equal(5, repeated["C"]);
+            Assert.Equal(8, repeated["H"]);
         }
 
         [Fact]

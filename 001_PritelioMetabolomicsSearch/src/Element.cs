@@ -230,7 +230,7 @@ namespace Pritelio.Metabolomics.Search {
     };
 
     private static readonly Element Bi = new Element {
-      Isotopes = new[] { new Isotope(208.9803987, 1.0, 0), new Isotope(209.9841204, 0.0, 1), new Isotope(210.987269, 0.0, 2), new Isotope(211.9912857, 0.0, 3), new Isotope(213.9987120, 0.0, 5), new Isotope(215.00177, 0.0, 7) }
+      Isotopes = new[] { new Isotope(208.9803987, 1.0, 0), new Isotope(209.9841204, 0.0, 1), new Isotope(210.987269, 0.0, 2), new Isotope(211.9912857, 0.0, 3), new Isotope(213.9987120, 0.0, 5), new Isotope(215.00177, 0.0, 6) }
     };
 
     private static readonly Element Co = new Element {

@@ -108,9 +108,9 @@ namespace Pritelio.Metabolomics.Search
 					sb.Append(subsection);
 				}
 
-				// Replace changes every identical occurrence at once, which is fine because they
-				// expand the same way.
-				value = value.Replace(matches.Value, sb.ToString());
+				// Only this occurrence is replaced, so an identical group elsewhere keeps its own
+				// count.
+				value = value.Remove(matches.Index, matches.Length).Insert(matches.Index, sb.ToString());
 				matches = bracketedWithCountRegex.Match(value);
 			}
 

@@ -108,9 +108,8 @@ namespace Pritelio.Metabolomics.Search
 
                 // Discard small abundances to keep from having too many results
                 double? maxAbundance = null;
-                // Takes the maximum over the previous step's peaks, not over the peaks just built
-                // in newMasses.
-                foreach (Isotope newMass in resultMasses)
+                // Takes the maximum over the peaks just built in newMasses.
+                foreach (Isotope newMass in newMasses.Values)
                 {
                     if (maxAbundance.HasValue)
                     {

@@ -535,8 +535,9 @@ namespace Pritelio.Metabolomics.Search.Compound
 
         public double CalculateTotalMass(int n)
         {
-            // Every group's mass is multiplied by n, regardless of the group's type.
-            return CalculateMass(ungroupedAtoms) + Groups.Sum(group => CalculateMass(group.Atoms) * n);
+            // Only substitute groups are multiplied by n; other groups' atoms are already among
+            // the ungrouped atoms.
+            return CalculateMass(ungroupedAtoms) + Groups.Where(group => group.Type == StructuredGroupType.SubstituteGroup).Sum(group => CalculateMass(group.Atoms) * n);
         }
 
         public string CalculateGroupedMass()
