@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Extensions.SharedComponents;
 using Microsoft.Win32;
@@ -49,8 +50,16 @@ namespace MetlinSearch
             // Invariant culture keeps a '.' decimal separator whatever the user's locale, for
             // example 180.0634.
             var metlinCulture = CultureInfo.InvariantCulture;
-            new ClipboardWrapper().SetText(string.Join(" ", searchEngine.SearchFeatures.Where(feature => feature.IncludeInSearch)
-                                                      .Select(feature => (feature.FeatureMass()).ToString(metlinCulture))));
+            try
+            {
+                new ClipboardWrapper().SetText(string.Join(" ", searchEngine.SearchFeatures.Where(feature => feature.IncludeInSearch)
+                                                          .Select(feature => (feature.FeatureMass()).ToString(metlinCulture))));
+            }
+            catch (OperationCanceledException)
+            {
+                System.Windows.Forms.MessageBox.Show(searchEngine.Parent, Properties.Resources.CannotAccessClipboardError);
+                return;
+            }
 
             if(OpenMetlinWhenCopying)
             {

@@ -82,7 +82,7 @@ namespace Metabolomics.SharedFiles
         /// <summary>
         /// Setting progress also checks for cancellation: the setter throws
         /// ProcessCanceledException on the worker thread, which is how DoProcess is stopped. The
-        /// field is written on the UI thread, but no change notification is raised here.
+        /// field is written and announced on the UI thread.
         /// </summary>
         public double PercentComplete
         {
@@ -94,7 +94,11 @@ namespace Metabolomics.SharedFiles
                     throw new ProcessCanceledException();
                 }
 
-                UiDispatcher.Invoke((Action)(() => percentComplete = value));
+                UiDispatcher.Invoke((Action)(() =>
+                {
+                    percentComplete = value;
+                    RaisePropertyChanged(() => PercentComplete);
+                }));
             }
         }
 
