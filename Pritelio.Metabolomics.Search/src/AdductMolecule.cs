@@ -40,7 +40,7 @@ namespace Pritelio.Metabolomics.Search
         /// <summary>
         /// Splits a leading integer count from the formula, e.g. "2H2O" gives count 2 and "H2O".
         /// </summary>
-        private static readonly Regex multiplerMatch = new Regex(
+        private static readonly Regex multiplierMatch = new Regex(
             string.Format(CultureInfo.InvariantCulture, @"(?<{0}>^[0-9]*)(?<{1}>.*)$", sectionMultiplier, sectionAfterMultiplier),
             RegexOptions.Compiled);
         /// <summary>
@@ -133,12 +133,12 @@ namespace Pritelio.Metabolomics.Search
         private static IEnumerable<Element> ParseSection(Match formulaMatch)
         {
             var section = formulaMatch.Groups[groupMatch].Value;
-            var multiplerSection = multiplerMatch.Match(section);
-            var multiplier = multiplerSection.Groups[sectionMultiplier].Value;
+            var multiplierSection = multiplierMatch.Match(section);
+            var multiplier = multiplierSection.Groups[sectionMultiplier].Value;
             // No leading digits means a count of one.
             var count = multiplier.IsNullOrEmpty() ? 1 : int.Parse(multiplier);
 
-            var theRest = multiplerSection.Groups[sectionAfterMultiplier].Value;
+            var theRest = multiplierSection.Groups[sectionAfterMultiplier].Value;
 
             var molecule = Molecule.ParseFormula(theRest);
             if (molecule == null)

@@ -11,14 +11,14 @@ namespace Pritelio.Metabolomics.Search
     /// </summary>
     public class AdductedFeatureFinder
     {
-        private readonly NeutralMassFinder allPossibleCoumpoudsSearch;
+        private readonly NeutralMassFinder neutralMassFinder;
         private readonly IEnumerable<ISearchAdduct> possibleAdducts;
         private readonly bool calculateRetentionTimeScore;
         private readonly bool calculateCcsScore;
 
         public AdductedFeatureFinder(IEnumerable<ISearchAdduct> possibleAdducts, NeutralMassFinder neutralMassFinder, bool calculateRetentionTimeScore, bool calculateCcsScore)
         {
-            allPossibleCoumpoudsSearch = neutralMassFinder;
+            this.neutralMassFinder = neutralMassFinder;
             this.possibleAdducts = possibleAdducts.ToList();
             this.calculateRetentionTimeScore = calculateRetentionTimeScore;
             this.calculateCcsScore = calculateCcsScore;
@@ -29,12 +29,12 @@ namespace Pritelio.Metabolomics.Search
             // Candidates come only from the first feature; other features must then agree with
             // each candidate.
             var feature = searchCompound.AdductedFeatures.First();
-            foreach (var adductedCompound in FindPossibles(feature, allPossibleCoumpoudsSearch, searchProgressTracker))
+            foreach (var adductedCompound in FindPossibles(feature, neutralMassFinder, searchProgressTracker))
             {
                 var identifiedCompound = adductedCompound.Item1;
                 // A database holding only this candidate, with the same mass range, checks whether
                 // each other feature fits it through some adduct.
-                var singleCompoundDatabase = new NeutralMassFinder(new[] { identifiedCompound }, allPossibleCoumpoudsSearch.Range);
+                var singleCompoundDatabase = new NeutralMassFinder(new[] { identifiedCompound }, neutralMassFinder.Range);
                 var adductSearchResults = searchCompound.AdductedFeatures.Select(f => AdductFor(f, singleCompoundDatabase)).ToList();
 
                 // Drops the candidate if any feature has no adduct that fits it.

@@ -79,8 +79,8 @@ namespace Pritelio.Metabolomics.Search
 
 		static bool MassChargeMatches(ISearchableAdductedCompound compound, double featureMz)
 		{
-			var obj = compound.AdductedFeatures.First();
-			return Math.Abs(obj.AdductedMz - featureMz) < 0.00001;
+			var feature = compound.AdductedFeatures.First();
+			return Math.Abs(feature.AdductedMz - featureMz) < 0.00001;
 		}
 
 		static double DeltaMass(ISearchableAdductedCompound compound, double hitMass)

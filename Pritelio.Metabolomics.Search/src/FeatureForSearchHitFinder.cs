@@ -19,8 +19,8 @@ namespace Pritelio.Metabolomics.Search
 
     public ISearchFeatureV2 FindBest(double featureMass, double? theoreticalMassIncludingAdduct)
     {
-      var best = FindPossibleHits(featureMass).ToList();
-      return BestHit(best, theoreticalMassIncludingAdduct);
+      var possibleHits = FindPossibleHits(featureMass).ToList();
+      return BestHit(possibleHits, theoreticalMassIncludingAdduct);
     }
 
     private IEnumerable<ISearchFeatureV2> FindPossibleHits(double featureMass)
@@ -32,8 +32,8 @@ namespace Pritelio.Metabolomics.Search
 
     public ISearchFeatureV2 FindBest(double featureMz, int charge, TimeSpan featureRetentionTime, double? theoreticalMass, int? scanNumber)
     {
-      var best = FindPossibleHits(featureMz, charge, featureRetentionTime, scanNumber).ToList();
-      return BestHit(best, theoreticalMass);
+      var possibleHits = FindPossibleHits(featureMz, charge, featureRetentionTime, scanNumber).ToList();
+      return BestHit(possibleHits, theoreticalMass);
     }
 
     private static ISearchFeatureV2 BestHit(List<ISearchFeatureV2> possibleHits, double? theoreticalMass)

@@ -12,7 +12,7 @@ namespace Pritelio.Metabolomics.Search
 		private readonly Lazy<List<ICompoundSupplement>> compoundSupplements;
 		private readonly RetentionTimeSearchLimit timeRange;
 		private readonly CcsSearchLimit ccsRange;
-		private readonly NeutralMassFinder neutralMass;
+		private readonly NeutralMassFinder neutralMassFinder;
 		private readonly AdductedFeatureFinder adductFinder;
 
 		public MetabolomicsSearchEngine(IEnumerable<IPossibleCompoundIdentification> possibleCompounds,
@@ -23,8 +23,8 @@ namespace Pritelio.Metabolomics.Search
 			this.timeRange = timeRange;
 			this.ccsRange = ccsRange;
 			var possibleAdductsList = new List<ISearchAdduct>(possibleAdducts);
-			neutralMass = new NeutralMassFinder(possibleCompounds, neutralMassWindow);
-			adductFinder = new AdductedFeatureFinder(possibleAdductsList, neutralMass, timeRange.Enabled, ccsRange.Enabled);
+			neutralMassFinder = new NeutralMassFinder(possibleCompounds, neutralMassWindow);
+			adductFinder = new AdductedFeatureFinder(possibleAdductsList, neutralMassFinder, timeRange.Enabled, ccsRange.Enabled);
 		}
 
 		public IEnumerable<AdductedCompoundSearchResult> PerformMassBasedSearch(ISearchableAdductedCompound searchableCompound,
@@ -44,7 +44,7 @@ namespace Pritelio.Metabolomics.Search
 			// Every adducted feature is reported against the same neutral mass, since the mass
 			// belongs to the compound rather than to one ion form.
 			var adductSearchResults = searchableCompound.AdductedFeatures.Select(f => new AdductSearchResult(f, f.AdductName, mass));
-			foreach (var compound in neutralMass.Find(mass))
+			foreach (var compound in neutralMassFinder.Find(mass))
 			{
 				yield return new AdductedCompoundSearchResult(searchableCompound, compound, adductSearchResults.ToList(),
 					new SearchScoreCalculator(searchableCompound, compound, timeRange.Enabled, ccsRange.Enabled, mass, adductSearchResults));

@@ -20,7 +20,7 @@ namespace MetlinSearch
         /// <summary>
         /// Gets or sets the details of this imported identification.
         /// </summary>
-        public IPossibleCompoundIdentification CompondIdentification { get; set; }        
+        public IPossibleCompoundIdentification CompoundIdentification { get; set; }        
 
         /// <summary>
         /// Calculates the delta mass.

@@ -56,7 +56,7 @@ namespace MetlinSearch
         {
             // These getters read the imported identification each time, so they reflect whatever
             // object it currently holds.
-            get { return Identification.CompondIdentification.CompoundId; }
+            get { return Identification.CompoundIdentification.CompoundId; }
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace MetlinSearch
         /// </summary>
         public string Description
         {
-            get { return Identification.CompondIdentification.Description; }
+            get { return Identification.CompoundIdentification.Description; }
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace MetlinSearch
         /// </summary>
         public string Formula
         {
-            get { return Identification.CompondIdentification.Formula; }
+            get { return Identification.CompoundIdentification.Formula; }
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace MetlinSearch
         {
             get
             {
-                return Identification.CompondIdentification.URL;
+                return Identification.CompoundIdentification.URL;
             }
         }
 
@@ -95,7 +95,7 @@ namespace MetlinSearch
             {
                 // Neutral mass of the compound as given by the import, not recomputed from the
                 // formula.
-                return Identification.CompondIdentification.NeutralMass;
+                return Identification.CompoundIdentification.NeutralMass;
             }
         }
     }

@@ -18,30 +18,30 @@ namespace MetlinSearch
         /// </summary>
         public static IEnumerable<FeatureSearchResult> ImportResults(TextReader textReader, IEnumerable<ISearchFeatureV2> searchFeatures)
         {
-            using(var r = new CsvReader(textReader, true, 16))
+            using(var csvReader = new CsvReader(textReader, true, 16))
             {
                 var searchHitFinder = new FeatureForSearchHitFinder(searchFeatures);
 
-                var inputmassIndex = r.GetFieldIndex("inputmass");
-                var idIndex = r.GetFieldIndex("molid");
-                var modeIndex = r.GetFieldIndex("adduct");
-                var massIndex = r.GetFieldIndex("mass");
-                var nameIndex = r.GetFieldIndex("name");
-                var formulaIndex = r.GetFieldIndex("formula");
-                var lnkIndex = r.GetFieldIndex("lnk");
+                var inputmassIndex = csvReader.GetFieldIndex("inputmass");
+                var idIndex = csvReader.GetFieldIndex("molid");
+                var adductIndex = csvReader.GetFieldIndex("adduct");
+                var massIndex = csvReader.GetFieldIndex("mass");
+                var nameIndex = csvReader.GetFieldIndex("name");
+                var formulaIndex = csvReader.GetFieldIndex("formula");
+                var lnkIndex = csvReader.GetFieldIndex("lnk");
 
-                while(r.ReadNextRecord())
+                while(csvReader.ReadNextRecord())
                 {
-                    var id = r[idIndex];
-                    var adduct = r[modeIndex];
-                    var formula = r[formulaIndex];
-                    var link = r[lnkIndex];
-                    var name = r[nameIndex];
+                    var id = csvReader[idIndex];
+                    var adduct = csvReader[adductIndex];
+                    var formula = csvReader[formulaIndex];
+                    var link = csvReader[lnkIndex];
+                    var name = csvReader[nameIndex];
                     double mass;
                     double? theoreticalMass = null;
                     // A mass that cannot be parsed leaves TheoreticalMass null rather than failing
                     // the row.
-                    if(double.TryParse(r[massIndex], NumberStyles.Any, Culture, out mass))
+                    if(double.TryParse(csvReader[massIndex], NumberStyles.Any, Culture, out mass))
                     {
                         theoreticalMass = mass;
                     }
@@ -49,7 +49,7 @@ namespace MetlinSearch
                     double searchmass;
                     // If inputmass does not parse, searchmass is 0 and the row is matched against
                     // a mass of 0. The same value is also used as the precursor m/z.
-                    double.TryParse(r[inputmassIndex], NumberStyles.Any, Culture, out searchmass);
+                    double.TryParse(csvReader[inputmassIndex], NumberStyles.Any, Culture, out searchmass);
                     double precursorMz = searchmass;
 
                     var searchHit = searchHitFinder.FindBest(searchmass, precursorMz);

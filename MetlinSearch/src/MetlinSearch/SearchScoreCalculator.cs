@@ -29,7 +29,7 @@ namespace MetlinSearch
         /// <param name="first">An item of the <paramref name="matches"/>.</param>
         /// <param name="matches">The matched features by this calculator.</param>
         private SearchScoreCalculator(MatchedFeatureIdentification first, IEnumerable<MatchedFeatureIdentification> matches) :
-            base(first.Compound, first.Identification.CompondIdentification, false, false, matches.SelectMany(m => m.AdductSearchResults))
+            base(first.Compound, first.Identification.CompoundIdentification, false, false, matches.SelectMany(m => m.AdductSearchResults))
         {     
             // Averaged over all matches once at construction; e.g. deltas 0.002 and 0.004 give
             // 0.003. Later changes to the matches are not seen.

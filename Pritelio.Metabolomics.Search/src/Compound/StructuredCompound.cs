@@ -90,12 +90,12 @@ namespace Pritelio.Metabolomics.Search.Compound
                 { "H", new HillRepresentation("H") }
             };
 
-            bool please = false;
+            bool hasNonElementAtom = false;
             foreach (IStructuredAtomModel atom in atoms)
             {
                 if (!atom.IsElement)
                 {
-                    please = true;
+                    hasNonElementAtom = true;
                 }
                 else if (reps.ContainsKey(atom.Symbol))
                 {
@@ -133,7 +133,7 @@ namespace Pritelio.Metabolomics.Search.Compound
 
             // A trailing "?" flags that at least one atom had a symbol that is not a known
             // element.
-            if (please)
+            if (hasNonElementAtom)
             {
                 builder.Append("?");
             }
@@ -281,11 +281,11 @@ namespace Pritelio.Metabolomics.Search.Compound
                     // The distance compares each isotope's exact mass against the element's mass
                     // number plus the label's difference. For example, a difference of 1 on an
                     // element with mass number 12 targets an isotope near 13.
-                    double mass = Math.Abs(iso.Mass - this.Element.AtomicMassNumber - this.MassDifference);
-                    if (mass < best)
+                    double distance = Math.Abs(iso.Mass - this.Element.AtomicMassNumber - this.MassDifference);
+                    if (distance < best)
                     {
                         this.mass = iso.Mass;
-                        best = mass;
+                        best = distance;
                        
                     }
                     
@@ -504,9 +504,9 @@ namespace Pritelio.Metabolomics.Search.Compound
                 structuredAtomModel.Shift(-bounds.X, -bounds.Y);
             }
 
-            foreach (StructuredGroupModel structuredGoupModel in this.Groups)
+            foreach (StructuredGroupModel structuredGroupModel in this.Groups)
             {
-                structuredGoupModel.Shift(-bounds.X, -bounds.Y);
+                structuredGroupModel.Shift(-bounds.X, -bounds.Y);
             }
         }
 
