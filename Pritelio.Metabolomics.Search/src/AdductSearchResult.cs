@@ -10,10 +10,8 @@ namespace Pritelio.Metabolomics.Search
         /// <summary>
         /// The neutral mass is derived from the feature's adducted m/z using this adduct.
         /// </summary>
-        public AdductSearchResult(ISearchableFeature feature, ISearchAdduct adduct) : this(feature, adduct.Name,
-                                                                                           adduct.NeutralMass(
-                                                                                           feature.
-                                                                                           AdductedMz))
+        public AdductSearchResult(ISearchableFeature feature, ISearchAdduct adduct)
+            : this(feature, adduct.Name, adduct.NeutralMass(feature.AdductedMz))
         {
         }
         public AdductSearchResult(ISearchableFeature feature, string adductName, double? neutralMass)

@@ -60,8 +60,7 @@ namespace Pritelio.Metabolomics.Search
             var adductedCompound = FindPossibles(feature, singleCompoundDataBase, null).FirstOrDefault();
             if (adductedCompound != null)
             {
-                ISearchAdduct searchAdduct = adductedCompound.Item2;
-                adductSearchResult = new AdductSearchResult(feature, searchAdduct);
+                adductSearchResult = new AdductSearchResult(feature, adductedCompound.Item2);
             }
             return adductSearchResult;
         }

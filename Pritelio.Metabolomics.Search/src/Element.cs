@@ -374,7 +374,7 @@ namespace Pritelio.Metabolomics.Search {
     /// placeholder of mass 0, and MonoIsotopicMass then never gets cached.
     /// </summary>
     public Isotope MostAbundantIsotope() {
-      Isotope topIsotope = new Pritelio.Metabolomics.Search.Isotope(0, 0, 0);
+      Isotope topIsotope = new Isotope(0, 0, 0);
       foreach(Isotope iso in this.Isotopes) {
         if (iso.Abundance > topIsotope.Abundance)
           topIsotope = iso;

@@ -79,15 +79,13 @@ namespace Pritelio.Metabolomics.Search
 		public static string ReplacePseudoElements(string formula)
 		{
 			// TFA is replaced before FA. Otherwise the FA inside TFA would be rewritten first.
-			formula = formula
+			return formula
 				.Replace("ACN", "CH3CN")
 				.Replace("DMSO", "C2H6OS")
 				.Replace("TFA", "CF3CO2H")
 				.Replace("FA", "HCO2H")
 				.Replace("HAc", "CH3CO2H")
 				.Replace("IsoProp", "C3H8O");
-
-			return formula;
 		}
 
 		/// <summary>
@@ -121,8 +119,7 @@ namespace Pritelio.Metabolomics.Search
 		{
 			var countMatch = subsectionCountRegex.Match(section.Value);
 			// A missing count means 1. Digits too large for an int throw an OverflowException.
-			var count = countMatch.Length > 0 ? int.Parse(countMatch.Value, CultureInfo.InvariantCulture) : 1;
-			return count;
+			return countMatch.Length > 0 ? int.Parse(countMatch.Value, CultureInfo.InvariantCulture) : 1;
 		}
 	}
 }

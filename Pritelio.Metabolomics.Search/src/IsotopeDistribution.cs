@@ -31,9 +31,8 @@ namespace Pritelio.Metabolomics.Search
 			// Joined with dashes, e.g. 100-45.2-8.1, using the current culture's number format.
 			var format = "{0:g3}";
 			var stringBuilder = new System.Text.StringBuilder();
-			foreach (double d in ratio.NormalisedIntensities)
+			foreach (double intensity in ratio.NormalisedIntensities)
 			{
-				var intensity = (double)d;
 				stringBuilder.AppendFormat(System.Globalization.CultureInfo.CurrentCulture, format, intensity);
 				format = "-{0:g3}";
 			}
@@ -49,9 +48,9 @@ namespace Pritelio.Metabolomics.Search
 			// difference.
 			PadShortestList(intensities1, intensities2);
 
-			var count = (double)intensities1.Count;
+			var count = intensities1.Count;
 			// Two empty distributions have no score, so null is returned.
-			if (count < 1.0)
+			if (count < 1)
 				return null;
 
 			double sum = 0;

@@ -52,10 +52,7 @@ namespace Pritelio.Metabolomics.Search
         {
             // The results callback touches UI state, so it is marshalled onto the UI thread and
             // waited for.
-            uiDispatcher.Invoke(
-                (Action)
-                (() => this.searchResultsImported(
-                    this.searchResults)));
+            uiDispatcher.Invoke(() => this.searchResultsImported(this.searchResults));
         }
 
         protected override void OnCancel()

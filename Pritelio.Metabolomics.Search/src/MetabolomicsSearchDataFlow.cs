@@ -13,7 +13,7 @@ namespace Pritelio.Metabolomics.Search
         {
             // Up to ProcessorCount compounds are searched at once, so searchFunction must tolerate
             // concurrent calls. Each compound yields one result list.
-            var searchBlock = new TransformBlock<ISearchableAdductedCompound, List<AdductedCompoundSearchResult>>(
+            return new TransformBlock<ISearchableAdductedCompound, List<AdductedCompoundSearchResult>>(
                 searchableCompound =>
                 {
                     // This skips the work for items still queued when cancellation is requested.
@@ -25,7 +25,6 @@ namespace Pritelio.Metabolomics.Search
                         CancellationToken = cancellationToken,
                         MaxDegreeOfParallelism = Environment.ProcessorCount
                     });
-            return searchBlock;
         }
 
         public static ISourceBlock<List<AdductedCompoundSearchResult>> AddTheoreticalFragmentation(this ISourceBlock<List<AdductedCompoundSearchResult>> input, Action<List<AdductedCompoundSearchResult>> theoreticalFragmentation, FragmentationSearchParameters fragmentationSearchParameters, CancellationToken cancellationToken)

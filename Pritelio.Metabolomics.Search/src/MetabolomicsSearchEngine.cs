@@ -22,9 +22,8 @@ namespace Pritelio.Metabolomics.Search
 			this.compoundSupplements = compoundSupplements;
 			this.timeRange = timeRange;
 			this.ccsRange = ccsRange;
-			var possibleAdductsList = new List<ISearchAdduct>(possibleAdducts);
 			neutralMassFinder = new NeutralMassFinder(possibleCompounds, neutralMassWindow);
-			adductFinder = new AdductedFeatureFinder(possibleAdductsList, neutralMassFinder, timeRange.Enabled, ccsRange.Enabled);
+			adductFinder = new AdductedFeatureFinder(possibleAdducts, neutralMassFinder, timeRange.Enabled, ccsRange.Enabled);
 		}
 
 		public IEnumerable<AdductedCompoundSearchResult> PerformMassBasedSearch(ISearchableAdductedCompound searchableCompound,

@@ -51,8 +51,7 @@ namespace MetlinSearch
                 mass = CalculateMass(adduct, signedCharge);
             }
 
-            var importedAdduct = new ImportedAdduct { Name = adduct, Charge = charge, Mass = mass };
-            return importedAdduct;
+            return new ImportedAdduct { Name = adduct, Charge = charge, Mass = mass };
         }
 
         /// <summary>

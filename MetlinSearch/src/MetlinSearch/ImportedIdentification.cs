@@ -33,8 +33,7 @@ namespace MetlinSearch
             var mzDiff = InputMz - feature.AdductedMz;
             // Scaled by charge to a neutral-mass difference, e.g. an m/z gap of 0.002 at charge 2
             // gives 0.004.
-            var neutralMassDiff = mzDiff * feature.Charge;
-            return neutralMassDiff;
+            return mzDiff * feature.Charge;
         }
     }
 }

@@ -58,7 +58,7 @@ namespace MetlinSearch
                         continue;
                     }
 
-                    var searchResult = new FeatureSearchResult
+                    yield return new FeatureSearchResult
                     {
                         IdentifierValue = searchHit.IdentifierValue,
                         CompoundID = id,
@@ -71,8 +71,6 @@ namespace MetlinSearch
                         PrecursorMz = precursorMz,
                         ReferenceRetentionTime = searchHit.RetentionTime
                     };
-
-                    yield return searchResult;
                 }
             }
         }

@@ -51,7 +51,7 @@ namespace MetlinSearch
         /// </summary>
         protected override void OnSuccess(Dispatcher uiDispatcher)
         {
-            uiDispatcher.Invoke((System.Action)(() => searchEngine.SearchResultsImported(searchResults)));
+            uiDispatcher.Invoke(() => searchEngine.SearchResultsImported(searchResults));
         }
     }
 }

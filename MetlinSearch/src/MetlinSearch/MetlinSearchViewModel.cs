@@ -53,7 +53,7 @@ namespace MetlinSearch
             try
             {
                 new ClipboardWrapper().SetText(string.Join(" ", searchEngine.SearchFeatures.Where(feature => feature.IncludeInSearch)
-                                                          .Select(feature => (feature.FeatureMass()).ToString(metlinCulture))));
+                                                          .Select(feature => feature.FeatureMass().ToString(metlinCulture))));
             }
             catch (OperationCanceledException)
             {

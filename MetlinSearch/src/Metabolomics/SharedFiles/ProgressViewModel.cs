@@ -45,16 +45,16 @@ namespace Metabolomics.SharedFiles
                 DoProcess(UiDispatcher);
                 // Finished is raised before OnSuccess, so the progress window closes before the
                 // results are handed on.
-                UiDispatcher.Invoke((Action)(() => Finished(this, new EventArgs())));
+                UiDispatcher.Invoke(() => Finished(this, new EventArgs()));
                 OnSuccess(UiDispatcher);
             }
             catch (ProcessCanceledException)
             {
-                UiDispatcher.Invoke((Action)(() => Finished(this, new EventArgs())));
+                UiDispatcher.Invoke(() => Finished(this, new EventArgs()));
             }
             catch (Exception)
             {
-                UiDispatcher.Invoke((Action)(() => Finished(this, new EventArgs())));
+                UiDispatcher.Invoke(() => Finished(this, new EventArgs()));
                 throw;
             }
         }
@@ -94,11 +94,11 @@ namespace Metabolomics.SharedFiles
                     throw new ProcessCanceledException();
                 }
 
-                UiDispatcher.Invoke((Action)(() =>
+                UiDispatcher.Invoke(() =>
                 {
                     percentComplete = value;
                     RaisePropertyChanged(() => PercentComplete);
-                }));
+                });
             }
         }
 
