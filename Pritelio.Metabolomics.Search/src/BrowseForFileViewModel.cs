@@ -84,7 +84,7 @@ namespace Pritelio.Metabolomics.Search
         {
             var dialogResult = this.openFileDialog.ShowDialog();
             // Only a confirmed dialog changes the path. Cancel or close leaves it as it was.
-            if (dialogResult.GetValueOrDefault() && dialogResult.HasValue)
+            if (dialogResult == true)
                 this.ChosenPath = this.openFileDialog.FileName;
         }
         private void CheckFilePath(bool shouldValidate)

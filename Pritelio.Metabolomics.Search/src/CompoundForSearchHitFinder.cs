@@ -73,8 +73,7 @@ namespace Pritelio.Metabolomics.Search
 		static bool TimeMatches(ISearchableAdductedCompound compound, TimeSpan? featureRetentionTime)
 		{
 			return featureRetentionTime == null
-				? true
-				: Math.Abs((compound.RetentionTime - featureRetentionTime.Value).TotalSeconds) <= 1;
+				|| Math.Abs((compound.RetentionTime - featureRetentionTime.Value).TotalSeconds) <= 1;
 		}
 
 		static bool MassChargeMatches(ISearchableAdductedCompound compound, double featureMz)

@@ -14,7 +14,7 @@ namespace Pritelio.Metabolomics.Search
             // validatable has produced one. After that, it emits false whenever any of them is
             // false.
             return validatables.Select(validatable => validatable.WhenAny(v => v.IsValid, x => x.Value))
-                       .CombineLatest(bools => bools.Aggregate(true, (agg, val) => agg ? val : false));
+                       .CombineLatest(bools => bools.Aggregate(true, (agg, val) => agg && val));
         }
     }
 }

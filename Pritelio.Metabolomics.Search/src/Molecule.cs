@@ -113,7 +113,7 @@ namespace Pritelio.Metabolomics.Search
                 {
                     if (maxAbundance.HasValue)
                     {
-                        if (newMass.Abundance > maxAbundance && maxAbundance.HasValue)
+                        if (newMass.Abundance > maxAbundance)
                         {
                             maxAbundance = newMass.Abundance;
                         }
@@ -132,7 +132,7 @@ namespace Pritelio.Metabolomics.Search
                 resultMasses.Clear();
                 foreach (Isotope isotope in newMasses.Values)
                 {
-                    if (isotope.Abundance >= abundanceCutoff && abundanceCutoff.HasValue)
+                    if (isotope.Abundance >= abundanceCutoff)
                     {
                         resultMasses.Add(isotope);
                     }
