@@ -60,7 +60,7 @@ namespace MetlinSearch
         }
 
         /// <summary>
-        /// Gets the compond description, based on the imported identification file.
+        /// Gets the compound description, based on the imported identification file.
         /// </summary>
         public string Description
         {
@@ -68,7 +68,7 @@ namespace MetlinSearch
         }
 
         /// <summary>
-        /// Gets the compond formula, based on the imported identification file.
+        /// Gets the compound formula, based on the imported identification file.
         /// </summary>
         public string Formula
         {
@@ -87,7 +87,7 @@ namespace MetlinSearch
         }
 
         /// <summary>
-        /// Gets the neutral monoisotopic mass of the compoud, based on the imported identification file.
+        /// Gets the neutral monoisotopic mass of the compound, based on the imported identification file.
         /// </summary>
         public double? TheoreticalMass
         {

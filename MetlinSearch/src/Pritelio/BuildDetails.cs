@@ -26,7 +26,7 @@ internal static class BuildDetails
     public static readonly string BuildMachine = "buildhost.example";
     
     /// <summary>
-    /// The time of the build that generated this assemlby
+    /// The time of the build that generated this assembly
     /// </summary>
     /// <returns>The time at which this assembly was generated</returns>
     public static readonly string BuildTime = "12/11/2012 16:35:48";

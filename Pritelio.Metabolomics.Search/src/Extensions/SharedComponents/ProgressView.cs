@@ -20,7 +20,7 @@ namespace Extensions.SharedComponents
         /// <summary>
         /// Initializes a new instance of the <see cref="ProgressView"/> class.
         /// </summary>
-        /// <param name="viewModel">The objec to use as view model.</param>
+        /// <param name="viewModel">The object to use as view model.</param>
         public ProgressView(ProgressViewModel viewModel)
         {
             // Starts true so the window's close button cancels the work instead of closing while
